@@ -27,6 +27,12 @@ public static class Scenes
 
     static Button MakeButton(string name, GameObject parent) => Make(name, parent).AddComponent<Button>();
 
+    // A button for each named field of the script, under the parent.
+    static void Buttons(object script, GameObject parent, params string[] fields)
+    {
+        foreach (var f in fields) script.GetType().GetField(f).SetValue(script, MakeButton(f, parent));
+    }
+
     static void MainMenu()
     {
         canvas = Make("Canvas");
@@ -34,11 +40,9 @@ public static class Scenes
         var ui = Make("uiManager").AddComponent<uiManager>();
         ui.playPanel = Make("playPanel", canvas);
         ui.removeAdd = MakeButton("removeAdd", ui.playPanel).gameObject;
-        ui.play = MakeButton("play", ui.playPanel);
-        ui.rateUs = MakeButton("rateUs", ui.playPanel);
-        ui.moreGames = MakeButton("moreGames", ui.playPanel);
+        Buttons(ui, ui.playPanel, "play", "rateUs", "moreGames");
         ui.levelPanel = Make("levelPanel", canvas, false);
-        ui.l_back = MakeButton("l_back", ui.levelPanel);
+        Buttons(ui, ui.levelPanel, "l_back");
         ui.locks = new GameObject[2];
         for (int l = 1; l <= 3; l++)
         {
@@ -48,13 +52,11 @@ public static class Scenes
             if (l > 1) ui.locks[l - 2] = Make("lock", button.gameObject);
         }
         ui.characterPanel = Make("characterPanel", canvas, false);
-        ui.Char_back = MakeButton("Char_back", ui.characterPanel);
-        ui.player1 = MakeButton("player1", ui.characterPanel);
-        ui.player2 = MakeButton("player2", ui.characterPanel);
+        Buttons(ui, ui.characterPanel, "Char_back", "player1", "player2");
         ui.buytxt = Make("buytxt", ui.player2.gameObject);
         ui.freetxt = Make("freetxt", ui.player2.gameObject);
         ui.addPopUp = Make("addPopUp", canvas, false);
-        ui.closePopUp = MakeButton("closePopUp", ui.addPopUp);
+        Buttons(ui, ui.addPopUp, "closePopUp");
     }
 
     static void GamePlay()
@@ -62,19 +64,14 @@ public static class Scenes
         canvas = Make("Canvas");
         Make("unityAdsManager").AddComponent<unityAdsManager>();
         var ui = Make("uiManagerGameplay").AddComponent<uiManagerGameplay>();
-        ui.pause = MakeButton("pause", canvas);
+        Buttons(ui, canvas, "pause");
         ui.enemy_val = Make("enemy_val", canvas).AddComponent<Text>();
         ui.levelComplete = Make("levelComplete", canvas, false);
-        ui.c_restart = MakeButton("c_restart", ui.levelComplete);
-        ui.c_home = MakeButton("c_home", ui.levelComplete);
-        ui.next = MakeButton("next", ui.levelComplete);
+        Buttons(ui, ui.levelComplete, "c_restart", "c_home", "next");
         ui.levelFail = Make("levelFail", canvas, false);
-        ui.f_home = MakeButton("f_home", ui.levelFail);
-        ui.retry = MakeButton("retry", ui.levelFail);
+        Buttons(ui, ui.levelFail, "f_home", "retry");
         ui.levelPause = Make("levelPause", canvas, false);
-        ui.resume = MakeButton("resume", ui.levelPause);
-        ui.p_home = MakeButton("p_home", ui.levelPause);
-        ui.p_restart = MakeButton("p_restart", ui.levelPause);
+        Buttons(ui, ui.levelPause, "resume", "p_home", "p_restart");
 
         var lvl = Make("lvlManager").AddComponent<lvlManager>();
         var players = Make("players");
@@ -146,8 +143,9 @@ public static class Scenes
 
     public static EasyJoystick Joystick() => Object.FindObjectOfType<EasyJoystick>();
 
+    // None past the last level, which the level complete panel's Next still leads to.
     public static enemyHealth[] Enemies() =>
-        Object.FindObjectOfType<lvlManager>().levels[PlayerPrefs.GetInt("Level") - 1].GetComponentsInChildren<enemyHealth>();
+        Object.FindObjectOfType<lvlManager>().levels.ElementAtOrDefault(PlayerPrefs.GetInt("Level") - 1)?.GetComponentsInChildren<enemyHealth>() ?? [];
 
     // The player's gun hitting enemy n of the level.
     public static void Hit(int n, int amount) => Enemies()[n - 1].takeDamage(amount, Enemies()[n - 1].transform.position);

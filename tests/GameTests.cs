@@ -64,6 +64,7 @@ public class GameTests
             PlayerPrefs.SetString("character_Bought", "yes");
             PlayerPrefs.SetInt("charBought", 1);
             PlayerPrefs.SetString("ads_removed", "yes");
+            PlayerPrefs.SetInt("adBought", 1);
             PlayerPrefs.SetInt("LevelComplete", 2);
         });
         var ui = Find<uiManager>();
@@ -102,6 +103,9 @@ public class GameTests
         Assert.False(ui.addPopUp.activeSelf);
         Click("play", "level1", "player2");
         Assert.True(Engine.scene == "GamePlay" && PlayerPrefs.GetInt("player") == 1);
+        int ads = Advertisement.shown;
+        Click("pause");
+        Assert.Equal(ads, Advertisement.shown);
     }
 
     [Fact]
@@ -179,9 +183,7 @@ public class GameTests
         Engine.Run(Engine.step);
         Assert.Equal("walkShoot", anim.state);
         Engine.Run(8);
-        var at = enemy.transform.position;
-        Engine.Run(1);
-        Assert.True(player.currentHealth <= 0 && anim.state == "Idle" && at.Equals(enemy.transform.position));
+        Assert.True(player.currentHealth <= 0 && anim.state == "Idle" && !enemy.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled);
     }
 
     [Fact]
