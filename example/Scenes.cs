@@ -148,7 +148,11 @@ public static class Scenes
         Object.FindObjectOfType<lvlManager>().levels.ElementAtOrDefault(PlayerPrefs.GetInt("Level") - 1)?.GetComponentsInChildren<enemyHealth>() ?? [];
 
     // The player's gun hitting enemy n of the level.
-    public static void Hit(int n, int amount) => Enemies()[n - 1].takeDamage(amount, Enemies()[n - 1].transform.position);
+    public static void Hit(int n, int amount)
+    {
+        var enemy = Enemies()[n - 1];
+        enemy.takeDamage(amount, enemy.transform.position);
+    }
 
     static string Tree(Transform t) => string.Join(" ", Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.gameObject.activeSelf)
         .Select(c => c.name + (c.GetComponent<Text>() is Text x ? $" '{x.text}'" : "") + (Tree(c) is var inner && inner != "" ? $"[{inner}]" : "")));
