@@ -13,14 +13,13 @@ Console.WriteLine(Scenes.Show());
 for (string line; (line = Console.ReadLine()) != null;)
 {
     var word = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-    var joystick = Scenes.Joystick();
     try
     {
         switch (word[0])
         {
             case "click" when Scenes.Click(word[1]): break;
-            case "move" when joystick != null: joystick.Move(new Vector2(float.Parse(word[1]), float.Parse(word[2]))); break;
-            case "release" when joystick != null: joystick.Release(); break;
+            case "move" when Scenes.Joystick() is EasyJoystick joystick: joystick.Move(new Vector2(float.Parse(word[1]), float.Parse(word[2]))); break;
+            case "release" when Scenes.Joystick() is EasyJoystick joystick: joystick.Release(); break;
             case "hit": Scenes.Hit(int.Parse(word[1]), int.Parse(word[2])); break;
             case "wait": break;
             default: throw new FormatException();

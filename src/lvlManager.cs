@@ -18,17 +18,19 @@ public class lvlManager : MonoBehaviour
 
     void Start()
     {
+        int player = PlayerPrefs.GetInt("player");
+        int level = PlayerPrefs.GetInt("Level") - 1;
         for (int i = 0; i < players.Length; i++)
         {
-            players[i].SetActive(i == PlayerPrefs.GetInt("player"));
-            ui_obj.joyStick[i].SetActive(i == PlayerPrefs.GetInt("player"));
+            players[i].SetActive(i == player);
+            ui_obj.joyStick[i].SetActive(i == player);
         }
         for (int i = 0; i < levels.Length; i++)
         {
-            levels[i].SetActive(i == PlayerPrefs.GetInt("Level") - 1);
+            levels[i].SetActive(i == level);
         }
 
-        enemyToKill = levels[PlayerPrefs.GetInt("Level") - 1].GetComponentsInChildren<enemyHealth>().Length;
+        enemyToKill = levels[level].GetComponentsInChildren<enemyHealth>().Length;
         enemyKilled = 0;
         showKills();
     }
