@@ -92,7 +92,8 @@ public class uiManagerGameplay : MonoBehaviour {
         levelComplete.SetActive(true);
         joyStick[PlayerPrefs.GetInt("player")].SetActive(false);
 
-        PlayerPrefs.SetInt("LevelComplete", PlayerPrefs.GetInt("Level") + 1);
+        if (PlayerPrefs.GetInt("Level") + 1 > PlayerPrefs.GetInt("LevelComplete"))
+            PlayerPrefs.SetInt("LevelComplete", PlayerPrefs.GetInt("Level") + 1);
 
         lvlManager.enemyKilled = 0;
         lvlManager.enemyToKill = 0;

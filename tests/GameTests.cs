@@ -135,6 +135,9 @@ public class GameTests
         Assert.Equal("0/3", Find<uiManagerGameplay>().enemy_val.text);
         Click("pause", "p_home");
         Assert.True(Engine.scene == "MainMenu" && Time.timeScale == 1 && AudioListener.volume == 1);
+        Click("play", "level1", "player1");
+        Scenes.Hit(1, 100);
+        Assert.Equal(3, PlayerPrefs.GetInt("LevelComplete"));
     }
 
     [Fact]
