@@ -82,10 +82,10 @@ public class enemyShooting : MonoBehaviour
 
             // Only colliders carrying playerHealth take damage; any other hit just ends the line
             // there.
-            playerHealth enemyHealth = shootHit.collider.GetComponent<playerHealth>();
-            if (enemyHealth != null)
+            playerHealth p_health = shootHit.collider.GetComponent<playerHealth>();
+            if (p_health != null)
             {
-                enemyHealth.takeDamage(damagerPerShoot);
+                p_health.takeDamage(damagerPerShoot);
             }
             gunLine.SetPosition(1, shootHit.point);
         }
